@@ -12,7 +12,7 @@ public static class Program {
 		Engine.Load (0);
 		string line;
 		while (!Application.quitting && (line = Console.ReadLine ()) != null) {
-			if (!Command (line.Split (' ', StringSplitOptions.RemoveEmptyEntries))) {
+			if (!Command (line)) {
 				Console.WriteLine ("unknown command: " + line);
 			}
 		}
@@ -25,7 +25,9 @@ public static class Program {
 		Engine.levels = new Action[] { () => Round (0), () => Results (0), () => Round (1), () => Results (1), Ending };
 	}
 
-	static bool Command (string[] w) {
+	// Runs one line of input; false when it is none of the commands.
+	public static bool Command (string line) {
+		var w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		try {
 			switch (w [0]) {
 			case "frames":
