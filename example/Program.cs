@@ -36,10 +36,11 @@ public static class Program {
 				}
 				return true;
 			case "touch":
-				var finger = Input.touches.Find (t => t.fingerId == int.Parse (w [1]));
+				int id = int.Parse (w [1]);
+				var finger = Input.touches.Find (t => t.fingerId == id);
 				var position = new Vector2 (float.Parse (w [2]), float.Parse (w [3]));
 				if (finger == null) {
-					Input.touches.Add (new Touch { fingerId = int.Parse (w [1]), position = position, phase = TouchPhase.Began });
+					Input.touches.Add (new Touch { fingerId = id, position = position, phase = TouchPhase.Began });
 				} else {
 					finger.position = position;
 					finger.phase = TouchPhase.Moved;
@@ -54,17 +55,19 @@ public static class Program {
 				Input.keys.Add (Enum.Parse<KeyCode> (w [1]));
 				return true;
 			case "keyup":
-				Input.keys.Remove (Enum.Parse<KeyCode> (w [1]));
-				Input.keysUp.Add (Enum.Parse<KeyCode> (w [1]));
+				var key = Enum.Parse<KeyCode> (w [1]);
+				Input.keys.Remove (key);
+				Input.keysUp.Add (key);
 				return true;
 			case "click":
 				Input.mousePosition = new Vector3 (float.Parse (w [1]), float.Parse (w [2]), 0);
 				Input.mouseDown = true;
 				return true;
 			case "press":
-				var type = typeof (Player_atk).Assembly.GetType (w [1].Split ('.') [0]);
+				var parts = w [1].Split ('.');
+				var type = typeof (Player_atk).Assembly.GetType (parts [0]);
 				var button = type == null ? null : UnityEngine.Object.FindObjectOfType (type);
-				var method = button?.GetType ().GetMethod (w [1].Split ('.') [1]);
+				var method = button?.GetType ().GetMethod (parts [1]);
 				method?.Invoke (button, null);
 				return method != null;
 			case "show":
