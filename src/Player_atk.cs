@@ -268,6 +268,8 @@ public class Player_atk : MonoBehaviour {
 						}
 					}
 				} else {
+					var brake = adf.breaked;
+					adf.breaked = false;
 					if (Input.touchCount > 0) {
 						for (int i = 0; i < Input.touchCount; i++) {
 							if (round == 0) {
@@ -289,6 +291,7 @@ public class Player_atk : MonoBehaviour {
 									if (Input.GetTouch (mytouch).position.y > 0.35 * screenh &&
 									    Input.GetTouch (mytouch).position.y < 0.65 * screenh) {
 										if (jumptime < jumptimer) {
+											adf.breaked = brake;
 										} else {
 											adf.breaked = true;
 										}
@@ -333,6 +336,7 @@ public class Player_atk : MonoBehaviour {
 									if (Input.GetTouch (mytouch).position.y > 0.35 * screenh &&
 									    Input.GetTouch (mytouch).position.y < 0.65 * screenh) {
 										if (jumptime < jumptimer) {
+											adf.breaked = brake;
 										} else {
 											adf.breaked = true;
 										}

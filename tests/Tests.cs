@@ -75,6 +75,8 @@ public class Tests {
 			// The defender's finger is down first.
 			Run ($"touch 0 {1900 - x} 800", $"touch 1 {x} 540", "frames 5", "lift 1", "frames 1");
 			Assert.True (atk.adf.breaked && rig.velocity.z < 0.1f);
+			Run ("frames 1");
+			Assert.False (atk.adf.breaked);
 			Run ($"touch 1 {x} 900", "frames 1", "lift 1", "frames 2");
 			Assert.True (rig.velocity.y > 5 && rig.velocity.z > 3);
 			Assert.Equal (round == 0, rig.velocity.x < 0);
