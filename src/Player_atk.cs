@@ -233,13 +233,13 @@ public class Player_atk : MonoBehaviour {
 							if (Input.GetKeyUp (KeyCode.A)) {
 								if (jumptime < jumptimer) {
 								} else {
-									var tchpartc = false;
+									var tchpart = false;
 									for (int i = 0; i < bodytouchparts.Length; i++) {
 										if (bodytouchparts [i].touched) {
-											tchpartc = true;
+											tchpart = true;
 										}
 									}
-									if (tchpartc) {
+									if (tchpart) {
 										adf.inputforce = new Vector3 (-addingforce, jumpingforce, forwardforce)*jumpmulti;
 										adf.jumped = true;
 										jumpmulti = 1f;
@@ -250,13 +250,13 @@ public class Player_atk : MonoBehaviour {
 							if (Input.GetKeyUp (KeyCode.D)) {
 								if (jumptime < jumptimer) {
 								} else {
-									var tchpartd = false;
+									var tchpart = false;
 									for (int i = 0; i < bodytouchparts.Length; i++) {
 										if (bodytouchparts [i].touched) {
-											tchpartd = true;
+											tchpart = true;
 										}
 									}
-									if (tchpartd) {
+									if (tchpart) {
 										adf.inputforce = new Vector3 (addingforce, jumpingforce, forwardforce)*jumpmulti;
 										adf.jumped = true;
 										jumpmulti = 1f;
